@@ -1,0 +1,1 @@
+proad_add

@@ -1,0 +1,1 @@
+call proad_add(:a, :r)

@@ -1,0 +1,1 @@
+select name from bind_item where id = {0}

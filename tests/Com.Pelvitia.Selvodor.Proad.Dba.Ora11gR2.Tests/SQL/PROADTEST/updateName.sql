@@ -1,0 +1,1 @@
+update bind_item set name = {1} where id = {0}

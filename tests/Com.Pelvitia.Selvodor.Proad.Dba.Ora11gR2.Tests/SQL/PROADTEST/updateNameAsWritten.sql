@@ -1,0 +1,1 @@
+update bind_item set name = :NAME where id = :ID
