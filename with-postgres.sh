@@ -5,7 +5,7 @@
 set -euo pipefail
 
 if ! command -v pg_ctl >/dev/null && ! ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1; then
-    apt-get update && apt-get install -y postgresql
+    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
 bin=$(dirname "$(ls /usr/lib/postgresql/*/bin/pg_ctl 2>/dev/null | sort -V | tail -n 1 || command -v pg_ctl)")
 
