@@ -6,7 +6,7 @@ using Npgsql;
 
 namespace Oracle.DataAccess.Client
 {
-    /// <summary>コマンド。Npgsqlのコマンドに結果とエラーの形だけ合わせる</summary>
+    /// <summary>コマンド。Npgsqlのコマンドにパラメータ、結果、エラーの形を合わせる</summary>
     public class OracleCommand : NpgsqlCommand
     {
         /// <summary>名前でバインドするか。Npgsqlは :name を常に名前でバインドする</summary>
