@@ -171,8 +171,16 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Ora11gR2.Tests
                 IDataParameterCollection direct = db.executeStoredProcedureDirect("call proad_add(:a, :r)", null, new IDataParameter[] { new OracleParameter("a", 4), inOut("r", 3) });
                 Assert.Equal(7, ((IDataParameter)direct["r"]).Value);
 
-                IDataParameterCollection byId = db.executeStoredProcedure("PROADTEST", "callAdd", new IDataParameter[] { new OracleParameter("a", 6), inOut("r", 3) });
+                OracleParameter byIdResult = inOut("r", 3);
+                IDataParameterCollection byId = db.executeStoredProcedure("PROADTEST", "callAdd", new IDataParameter[] { new OracleParameter("a", 6), byIdResult });
                 Assert.Equal(9, ((IDataParameter)byId["r"]).Value);
+
+                // 後の直接実行に前の呼び出しのパラメータが残らない
+                using (IDataReader reader = db.executeReaderDirect("select 1 as r", null))
+                {
+                    Assert.True(reader.Read());
+                }
+                Assert.Equal(9, byIdResult.Value);
             });
         }
 
@@ -183,14 +191,18 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Ora11gR2.Tests
             {
                 createAddProcedure(db);
 
-                IDataParameterCollection direct = db.executeStoredProcDirect("proad_add", null, new IDataParameter[] { new OracleParameter("a", 2), inOut("r", 3) });
+                OracleParameter directResult = inOut("r", 3);
+                IDataParameterCollection direct = db.executeStoredProcDirect("proad_add", null, new IDataParameter[] { new OracleParameter("a", 2), directResult });
                 Assert.Equal(5, ((IDataParameter)direct["r"]).Value);
                 Assert.Equal(1, db.executeQueryDirect("select 1 as one", null).Rows[0]["one"]);
+                Assert.Equal(5, directResult.Value);
 
-                IDataParameterCollection byId = db.executeStoredProc("PROADTEST", "addProc", new IDataParameter[] { new OracleParameter("a", 4), inOut("r", 3) });
+                OracleParameter byIdResult = inOut("r", 3);
+                IDataParameterCollection byId = db.executeStoredProc("PROADTEST", "addProc", new IDataParameter[] { new OracleParameter("a", 4), byIdResult });
                 Assert.Equal(7, ((IDataParameter)byId["r"]).Value);
 
-                Assert.Equal(1, db.executeQueryDirect("select 1 as one", null).Rows[0]["one"]);
+                Assert.Equal(1, db.executeDataSetDirect(new DataSet(), "one", "select 1 as one", null).Tables["one"].Rows[0]["one"]);
+                Assert.Equal(7, byIdResult.Value);
             });
         }
 

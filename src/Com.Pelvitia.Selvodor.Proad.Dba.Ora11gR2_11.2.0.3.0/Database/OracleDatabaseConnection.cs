@@ -84,6 +84,7 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
         public override DataTable executeQueryDirect(string sql,string pluJun)
         {
             sqlCommand.CommandText = sql;
+            sqlCommand.Parameters.Clear();
             DataTable toReturn = new DataTable();
             try{
                 using (OracleDataReader dr = ((OracleCommand)sqlCommand).ExecuteReader()){
@@ -143,6 +144,7 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
             try
             {
                 sqlCommand.CommandText = sql;
+                sqlCommand.Parameters.Clear();
                 return sqlCommand.ExecuteNonQuery();
             }catch(Exception ex){
                 EProadSQLException newEx = new EProadSQLException(className + ".executeUpdateDirect"
@@ -169,6 +171,7 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
         /// <returns>SQL結果情報　パフォーマンス向上に向け参照カーソルは閉じていない</returns>
         public override IDataReader executeReaderDirect(string sql,string pluJun){
             sqlCommand.CommandText = sql;
+            sqlCommand.Parameters.Clear();
             OracleDataReader reader = null;
 
             try{
@@ -218,6 +221,7 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
         public override DataSet executeDataSetDirect(DataSet dataSet, string tableName, string sql, string pluJun)
         {
             sqlCommand.CommandText = sql;
+            sqlCommand.Parameters.Clear();
             try
             {
                 dataAdapter = new OracleDataAdapter((OracleCommand)sqlCommand);
