@@ -8,8 +8,6 @@ using Oracle.DataAccess.Client;
 using Oracle.DataAccess.Types;
 using Com.Pelvitia.Selvodor.Proad.Util.Sql;
 
-using DbRecord = Com.Pelvitia.Selvodor.Proad.Dba;
-using AdoDba = Com.Pelvitia.Selvodor.Proad.Dba;
 using Com.Pelvitia.Selvodor.Proad.Dba.Data;
 using Com.Pelvitia.Selvodor.Proad.Err;
 
