@@ -576,9 +576,6 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
             sqlCommand.Parameters.Clear();
             try
             {
-                //バインド変数名
-                ArrayList BLOBNames = new ArrayList();
-
                 int i;
                 //INSERT/UPDATEを行うBLOBデータ情報分
                 for (i = 0; i < blob.Length; i++)
@@ -588,7 +585,6 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
                     {
                         OracleParameter newparam = ((OracleCommand)sqlCommand).Parameters.Add(blob[i].blobName, OracleDbType.Blob);
                         newparam.Value = blob[i].blob;
-                        BLOBNames.Add(blob[i].blobName);
                     }
                 }
                 return sqlCommand.ExecuteNonQuery();
@@ -844,8 +840,6 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
 
 			sqlCommand.CommandText = sql;
 			
-			DataTable toReturn = new DataTable();
-
             OracleCommand Command = null;
 
 			try{
@@ -964,7 +958,6 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
             sqlCommand.Parameters.Clear();
             sqlCommand.CommandText = sql;
 			OracleDataReader retReader = null;
-			DataTable toReturn = new DataTable();
 
             OracleCommand Command = null;
 
