@@ -806,12 +806,12 @@ namespace Com.Pelvitia.Selvodor.Proad.Dba.Database
                 if (replaceFlg == true)
                 {
                     //置き換え処置を実施する
-                    sql = SQLManager.getSQLStr(gyomuID, sqlId, subSelectParams); ;
+                    sql = SQLManager.getSQLStr(gyomuID, sqlId, subSelectParams);
                 }
                 else
                 {
                     //置き換え処置を実施しない
-                    sql = SQLManager.getSQLStrSimple(gyomuID, sqlId, subSelectParams); ;
+                    sql = SQLManager.getSQLStrSimple(gyomuID, sqlId, subSelectParams);
                 }
 
                 retInt = executeUpdateBindingParamDirect( sql, list.ToArray());
