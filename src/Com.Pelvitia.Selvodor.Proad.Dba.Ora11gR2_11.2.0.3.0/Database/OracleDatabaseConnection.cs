@@ -2,7 +2,6 @@ using System;
 using System.Resources;
 using System.Data;
 using System.Data.Common;
-using System.Collections;
 using System.Collections.Generic;
 using Oracle.DataAccess.Client;
 using Oracle.DataAccess.Types;
